@@ -20,6 +20,8 @@ public class Shop : MonoBehaviour
 
     void Update()
     {
+        if (playerInRange && Input.GetKeyDown(KeyCode.B))
+            BuySeed();
     }
 
     void BuySeed()
