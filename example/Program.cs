@@ -43,7 +43,6 @@ public static class Program
             KeyCode[] keys = Keys(hold ? words[..^1] : words);
             if (words[0] == "wait") Frames(Seconds(rest), new KeyCode[0]);
             else if (words[0] == "click") Click(rest);
-            if (words[0] == "click") Frames(1, new KeyCode[0]);
             else if (words[0] == "show") Show();
             else if (keys == null) Console.WriteLine("Unknown command: " + line);
             // A held key that the next line names again stays held: the next frame sees no new press.
@@ -84,6 +83,7 @@ public static class Program
         Button button = GameObject.Find(name)?.GetComponent<Button>();
         if (button == null) Console.WriteLine("No button " + name + " on screen");
         else button.onClick();
+        Frames(1, new KeyCode[0]);
     }
 
     static void Show()

@@ -209,4 +209,177 @@ public class GameTests
         Play("wait 2");
         Assert.Equal(0f, before.x * windmill.forward.x + before.z * windmill.forward.z, 3);
     }
+
+    // 7 to 15: firing, zombies, bosses, progression and the player's health
+
+    [Fact]
+    public void QAndEChooseTheFruitToFireAndToEatInStep()
+    {
+        Assert.Contains("Firing Pumpkin", Game("Q\nshow"));
+        Player.GetComponent<PlayerHealth>().TakeDamage(30f);
+        Storage.pumpkinCount = 1;
+        Assert.Contains("Ate pumpkin", Play("F"));
+        string screen = Play("E\nE\nshow");
+        Assert.Contains("Firing Apple", screen);
+        Assert.DoesNotContain("Firing Pumpkin", screen);
+        Assert.Contains("No apple left to eat.", Play("F"));
+    }
+
+    [Fact]
+    public void FireTakesOneFruitAShotAtItsRate()
+    {
+        Game();
+        Storage.tomatoCount = 5;
+        Storage.grapeCount = 50;
+        Play("Mouse0 1");
+        Assert.Equal(4, Storage.tomatoCount);
+        Play("E\nE\nMouse0 1");
+        Assert.InRange(Storage.grapeCount, 40, 41);
+        Assert.Contains("No more Apple to shoot!", Play("Q\nwait 0.1\nMouse0"));
+        Assert.Null(GameObject.Find("Apple(Clone)"));
+    }
+
+    [Fact]
+    public void ASecondClickWaitsForTheFireRate()
+    {
+        Game();
+        Storage.tomatoCount = 5;
+        Play("Mouse0\nMouse0\nwait 0.4\nMouse0");
+        Assert.Equal(4, Storage.tomatoCount);
+        Play("wait 0.1\nMouse0");
+        Assert.Equal(3, Storage.tomatoCount);
+    }
+
+    [Fact]
+    public void ChargedBananaFliesFasterAndHitsHarder()
+    {
+        Game("E\nE\nE");
+        Storage.bananaCount = 2;
+        Play("Mouse1 1.5\nMouse1 Mouse0");
+        FruitProjectile charged = Find<FruitProjectile>("Banana(Clone)");
+        Assert.Equal(20f, charged.damage, 0);
+        Assert.Equal(15f, charged.GetComponent<Rigidbody>().linearVelocity.z, 0);
+        UnityEngine.Object.Destroy(charged.gameObject);
+        Play("wait 1\nMouse0");
+        Assert.Equal(10f * 5f / 3f, Find<FruitProjectile>("Banana(Clone)").damage, 3);
+    }
+
+    [Fact]
+    public void AZombieHitToZeroDiesPaysAndIsFlung()
+    {
+        Game();
+        Storage.tomatoCount = 3;
+        Find<PlayerMoney>("Player").moneyMultiplier = 2;
+        GameObject zombie = At(0f, 15f);
+        string output = Play("Mouse0\nwait 0.5\nMouse0\nwait 0.5\nMouse0\nwait 1.5");
+        Assert.Contains("Zombie took damage! Remaining health: 20", output);
+        Assert.Single(output.Split('\n'), line => line == "Zombie is dead!");
+        Assert.Contains("Money: 20", Play("show"));
+        Assert.True(zombie.transform.position.y > 0f);
+        Play("wait 3");
+        Assert.True(zombie == null);
+    }
+
+    [Fact]
+    public void FruitHurtsABossAndAPumpkinHurtsAllAround()
+    {
+        Game("W 5.2\nD 4");
+        Storage.tomatoCount = 1;
+        Find<ShootGun>("Player").damageMultiplier = 1.5f;
+        Assert.Contains("Apple Boss Health: 15", Play("Mouse0\nwait 1.5\nshow"));
+
+        Game("Q");
+        Storage.pumpkinCount = 1;
+        ZombieHealth left = At(-4f, 15f).GetComponent<ZombieHealth>();
+        string output = Play("Mouse0\nwait 1.5");
+        Assert.Contains("Pumpkin explodes!", output);
+        Assert.Contains("Zombie is dead!", output);
+        Assert.Equal(20f, left.health);
+    }
+
+    [Fact]
+    public void BossRestsChasesHitsCastsAndGoesHome()
+    {
+        Game();
+        Find<BossHealth>("Apple Boss").TakeDamage(10f);
+        Assert.Contains("Apple Boss Health: 30", Play("wait 0.1\nshow"));
+        string output = Play("W 5.2\nD 4\nwait 4");
+        Assert.Contains("Boss switching to ATTACK mode!", output);
+        Assert.Equal(80f, Health);
+        output = Play("S 2\nwait 3");
+        Assert.Contains("Boss performs MAGIC ATTACK!", output);
+        Assert.Contains("Boss returning to outpost.", output);
+        float health = Health;
+        Play("wait 0.5");
+        Assert.True(Health < health && Health > health - 10f);
+        Assert.Contains("Boss returned to outpost.", Play("wait 8"));
+        Assert.Equal(BossAI.BossState.Idle, Find<BossAI>("Apple Boss").currentState);
+        Assert.Null(GameObject.Find("Magic AoE(Clone)"));
+    }
+
+    [Fact]
+    public void EachChaseStartsWithFreshTimers()
+    {
+        string chase = "W 3.6\nS 3.6\nwait 8\n";
+        string output = Game("W 1.8\nD 4\n" + chase + chase + chase);
+        Assert.Equal(3, output.Split('\n').Count(line => line == "Boss returned to outpost."));
+        Assert.DoesNotContain("MAGIC", output);
+    }
+
+    [Fact]
+    public void ABossDiesOnceAndIsGoneTenSecondsLater()
+    {
+        Game();
+        GameObject boss = GameObject.Find("Apple Boss");
+        boss.GetComponent<BossHealth>().TakeDamage(30f);
+        string screen = Play("wait 0.5\nshow");
+        Assert.Contains("Apple Boss Stars", screen);
+        Assert.DoesNotContain("Apple Boss Health", screen);
+        Assert.False(boss.GetComponent<BossAI>().enabled);
+        Assert.False(boss.GetComponent<UnityEngine.AI.NavMeshAgent>().enabled);
+        Assert.True(boss.transform.position.y > 0f);
+        Play("wait 9");
+        Assert.True(boss.activeSelf);
+        Play("wait 0.6");
+        Assert.False(boss.activeSelf);
+    }
+
+    [Fact]
+    public void EachFallenGroupOpensItsFarmAndAllOfThemWin()
+    {
+        Game();
+        Find<BossHealth>("Apple Boss").TakeDamage(30f);
+        string output = Play("wait 10.1");
+        Assert.Contains("Unlocked Apple farm!", output);
+        Assert.Contains("Sound: Apple farm unlocked", output);
+        Assert.DoesNotContain("Grape", output);
+        Assert.True(GameObject.Find("Apple Plot 1") != null);
+        foreach (string group in new[] { "Grape", "Banana", "Carrot", "Pumpkin", "Final" })
+            Find<BossHealth>(group + " Boss").TakeDamage(60f);
+        output = Play("wait 10.1\nshow\nwait 1");
+        Assert.Single(output.Split('\n'), line => line == "PLAYER WINS THE GAME!");
+        Assert.Contains("Win Screen", output);
+    }
+
+    [Fact]
+    public void ABossIsGoneWhenInactiveOrDestroyed()
+    {
+        Game();
+        GameObject.Find("Grape Boss").SetActive(false);
+        UnityEngine.Object.Destroy(GameObject.Find("Banana Boss"));
+        string output = Play("wait 0.1");
+        Assert.Contains("Unlocked Grape farm!", output);
+        Assert.Contains("Unlocked Banana farm!", output);
+        Assert.DoesNotContain("Unlocked Apple farm!", output);
+    }
+
+    [Fact]
+    public void PlayerLosesAtZeroHealthAndBossesStop()
+    {
+        Assert.Contains("Health Bar: 0.80", Game("W 5.2\nD 4\nwait 4\nshow"));
+        string output = Play("wait 20\nshow");
+        Assert.Contains("Lose Screen", output);
+        Assert.Contains("Health Bar: 0.00", output);
+        Assert.False(Find<BossAI>("Apple Boss").enabled);
+    }
 }
