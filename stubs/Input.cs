@@ -6,7 +6,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum KeyCode { None, A, B, D, E, F, Q, S, W, Alpha1, Alpha2, Alpha3, LeftShift, Escape, Mouse0, Mouse1 }
+    public enum KeyCode { A, B, D, E, F, Q, S, W, Alpha1, Alpha2, Alpha3, LeftShift, Escape, Mouse0, Mouse1 }
 
     public static class Input
     {
