@@ -43,6 +43,7 @@ public class Crop : MonoBehaviour
             {
                 playerInventory.ConsumeSeed();
                 PlantCrop();
+                return; // The planting click does not water too; watering takes its own click.
             }
             else
             {

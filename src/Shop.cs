@@ -43,6 +43,7 @@ public class Shop : MonoBehaviour
         if (other.CompareTag("Player"))
         {
             // Entering the shop selects the seeds slot in the hotbar.
+            playerInventory.currentTool = PlayerInventory.ToolType.Seeds;
             playerInventory.switchSlot(2);
             fps.enabled = false;
             Cursor.lockState = CursorLockMode.None;

@@ -103,7 +103,8 @@ public class GameTests
     public void FarmAPlot()
     {
         Assert.Contains("No seeds to plant!", Game("A 1\nMouse0"));
-        string screen = Play("3\nMouse0\nshow");
+        string screen = Play("3\nMouse0\nwait 5.1\nshow");
+        Assert.DoesNotContain("Crop watered!", screen);
         Assert.Contains("Seeds: Seeds: 9", screen);
         Assert.True(GameObject.Find("Tomato Seedling") != null);
         Assert.Contains("Crop watered!", Play("Mouse0\nwait 5.1"));
