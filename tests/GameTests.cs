@@ -36,7 +36,7 @@ public class GameTests
 
     static GameObject At(float x, float z) => Physics.OverlapSphere(new Vector3(x, 0f, z), 0.1f)[0].gameObject;
 
-    // 1, 2, 3: menu and screens
+    // Menu and screens
 
     [Fact]
     public void StartLoadsTheGame()
@@ -71,7 +71,7 @@ public class GameTests
         Assert.Null(GameObject.Find("Apple Farm"));
     }
 
-    // 4, 5: walking and the hotbar
+    // Walking and the hotbar
 
     [Fact]
     public void WalkingSprintingAndTheSpeedUpgrade()
@@ -97,7 +97,7 @@ public class GameTests
         Assert.Contains("Slot 1 Gun", Play("1\nshow"));
     }
 
-    // 6, 16, 17, 18, 19, 20: farming, eating, pause, shop, upgrades, spinning
+    // Farming, eating, pause, shop, upgrades, spinning
 
     [Fact]
     public void FarmAPlot()
@@ -211,7 +211,7 @@ public class GameTests
         Assert.Equal(0f, before.x * windmill.forward.x + before.z * windmill.forward.z, 3);
     }
 
-    // 7 to 15: firing, zombies, bosses, progression and the player's health
+    // Firing, zombies, bosses, progression and the player's health
 
     [Fact]
     public void QAndEChooseTheFruitToFireAndToEatInStep()
